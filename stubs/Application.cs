@@ -97,8 +97,7 @@ namespace GeneXus.Data
 
 		public void SetUpdated( string table )
 		{
-			lock (LastUpdate)
-				LastUpdate[table] = DateTime.Now;
+			LastUpdate[table] = DateTime.Now;
 		}
 	}
 
@@ -109,7 +108,7 @@ namespace GeneXus.Data
 	{
 		internal readonly string Name;
 		internal string ConnectionString;
-		internal string ConnectionVariable;
+		internal readonly string ConnectionVariable;
 		SqliteConnection connection;
 		SqliteTransaction transaction;
 

@@ -59,7 +59,6 @@ namespace GeneXus.Programs {
 			this.AV8totalconvertido = 0 ;
 			initialize();
 			executePrivate();
-			aP3_totalconvertido=this.AV8totalconvertido;
 			return AV8totalconvertido ;
 		}
 
@@ -107,7 +106,7 @@ namespace GeneXus.Programs {
 			else
 			{
 				// A zero rate returns the total unconverted rather than zero.
-				if ( AV10Cotizacion == Convert.ToDecimal( 0 ) )
+				if ( AV10Cotizacion == 0 )
 				{
 					AV8totalconvertido = AV9total;
 				}
@@ -118,7 +117,7 @@ namespace GeneXus.Programs {
 			}
 			// Truncates instead of rounding: 10.50 × 3.337 = 35.0385 gives 35.03. UYU and
 			// zero-rate amounts are truncated as well.
-			AV8totalconvertido = (decimal)(NumberUtil.Trunc( AV8totalconvertido, 2));
+			AV8totalconvertido = NumberUtil.Trunc( AV8totalconvertido, 2);
 			cleanup();
 		}
 
@@ -145,7 +144,6 @@ namespace GeneXus.Programs {
 		private decimal AV10Cotizacion ;
 		private decimal AV8totalconvertido ;
 		private string AV11tipoMoneda ;
-		private decimal aP3_totalconvertido ;
 	}
 
 }

@@ -217,17 +217,13 @@ namespace GeneXus.Programs {
             {
                // The seven amounts are summed in document currency before conversion. For example,
                // 100 + 0 + 0 + 0 + 50 + 300 + 0 gives 450.
-               AV16totalSinTransformar = (decimal)(A36FETOTMntNoGrv+A37FETOTMntExpoyAsim+A38FETOTMntImpuestoPerc+A39FETOTMntIVaenSusp+A40FETOTMntNetoIvaTasaMin+A41FETOTMntNetoIVATasaBasica+A42FETOTMntNetoIVAOtra);
-               GXt_decimal1 = AV15total;
+               AV16totalSinTransformar = A36FETOTMntNoGrv+A37FETOTMntExpoyAsim+A38FETOTMntImpuestoPerc+A39FETOTMntIVaenSusp+A40FETOTMntNetoIvaTasaMin+A41FETOTMntNetoIVATasaBasica+A42FETOTMntNetoIVAOtra;
                // prcconvertirtotal turns the sum into the local total using the row's currency
                // code and exchange rate. Its result comes back through an out parameter.
-               new prcconvertirtotal(context ).execute(  AV16totalSinTransformar,  A34FETOTTpoMoneda,  A35FETOTTpoCambio, out  GXt_decimal1) ;
-               AV15total = GXt_decimal1;
-               GXt_boolean2 = AV17supera;
+               new prcconvertirtotal(context ).execute(  AV16totalSinTransformar,  A34FETOTTpoMoneda,  A35FETOTTpoCambio, out  AV15total) ;
                // The limit check is made against the emission date, not the alta date, together
                // with the converted total.
-               new prcverificaui(context ).execute(  A7FEIDDocFchEmis,  AV15total, out  GXt_boolean2) ;
-               AV17supera = GXt_boolean2;
+               new prcverificaui(context ).execute(  A7FEIDDocFchEmis,  AV15total, out  AV17supera) ;
                // A flag of 0 only changes when the status is "AE" and the limit is exceeded. Any
                // other combination leaves the row and its summary untouched.
                if ( A225FECabSuperaTope == 0 )
@@ -299,7 +295,6 @@ namespace GeneXus.Programs {
       /// </summary>
       public override void initialize( )
       {
-         scmdbuf = "";
          A5FEIDDocSerie = "";
          A2FEFechaAlta = DateTime.MinValue;
          P008Q2_A2FEFechaAlta = new DateTime[] {DateTime.MinValue} ;
@@ -376,8 +371,6 @@ namespace GeneXus.Programs {
       private decimal A35FETOTTpoCambio ;
       private decimal AV16totalSinTransformar ;
       private decimal AV15total ;
-      private decimal GXt_decimal1 ;
-      private string scmdbuf ;
       private string A103FECabEstadoFactura ;
       private DateTime AV11FEFEchaAltaIni ;
       private DateTime AV12FEFEchaAltaFin ;
@@ -401,16 +394,10 @@ namespace GeneXus.Programs {
       private bool n103FECabEstadoFactura ;
       private bool n104FECabFechaResumen ;
       private bool AV17supera ;
-      private bool GXt_boolean2 ;
       private string AV9FEIDDocSerie ;
       private string A5FEIDDocSerie ;
       private string A34FETOTTpoMoneda ;
       private IGxDataStore dsDefault ;
-      private long aP0_empresaId ;
-      private long aP1_FECabId ;
-      private string aP2_FEIDDocSerie ;
-      private int aP3_FEIDDocNro ;
-      private DateTime aP4_FEFEchaAltaIni ;
       private DateTime aP5_FEFEchaAltaFin ;
       private IDataStoreProvider pr_default ;
       private DateTime[] P008Q2_A2FEFechaAlta ;

@@ -209,9 +209,8 @@ namespace GeneXus.Programs {
 
 		public override void initialize( )
 		{
-			scmdbuf = "";
 			A5FEIDDocSerie = "";
-			A2FEFechaAlta = (DateTime)(DateTime.MinValue);
+			A2FEFechaAlta = DateTime.MinValue;
 			P008P2_A2FEFechaAlta = new DateTime[] {DateTime.MinValue} ;
 			P008P2_A6FEIDDocNro = new int[1] ;
 			P008P2_n6FEIDDocNro = new bool[] {false} ;
@@ -234,7 +233,6 @@ namespace GeneXus.Programs {
 			context.Gx_err = 0;
 		}
 
-		private string scmdbuf ;
 		private string A232FEEstadoEntreEmpresas ;
 		private DateTime AV11FEFEchaAltaIni ;
 		private DateTime AV12FEFEchaAltaFin ;
@@ -251,11 +249,6 @@ namespace GeneXus.Programs {
 		private string AV9FEIDDocSerie ;
 		private string A5FEIDDocSerie ;
 		private IGxDataStore dsDefault ;
-		private long aP0_empresaId ;
-		private long aP1_FECabId ;
-		private string aP2_FEIDDocSerie ;
-		private int aP3_FEIDDocNro ;
-		private DateTime aP4_FEFEchaAltaIni ;
 		private DateTime aP5_FEFEchaAltaFin ;
 		private IDataStoreProvider pr_default ;
 		private DateTime[] P008P2_A2FEFechaAlta ;
@@ -406,32 +399,32 @@ namespace GeneXus.Programs {
 						// order passed to execute. sIdx counts only bound values, so each lands on
 						// the placeholder actually present: with only a company and a series, the
 						// series is bound at position 2.
-						if ( (short)(Convert.ToInt16(((short) parms[0]))) == 0 )
+						if ( (short) parms[0] == 0 )
 						{
 							sIdx = (short)(sIdx+1);
 							stmt.SetParameter(sIdx, (long)parms[6]);
 						}
-						if ( (short)(Convert.ToInt16(((short) parms[1]))) == 0 )
+						if ( (short) parms[1] == 0 )
 						{
 							sIdx = (short)(sIdx+1);
 							stmt.SetParameter(sIdx, (long)parms[7]);
 						}
-						if ( (short)(Convert.ToInt16(((short) parms[2]))) == 0 )
+						if ( (short) parms[2] == 0 )
 						{
 							sIdx = (short)(sIdx+1);
 							stmt.SetParameter(sIdx, (string)parms[8]);
 						}
-						if ( (short)(Convert.ToInt16(((short) parms[3]))) == 0 )
+						if ( (short) parms[3] == 0 )
 						{
 							sIdx = (short)(sIdx+1);
 							stmt.SetParameter(sIdx, (int)parms[9]);
 						}
-						if ( (short)(Convert.ToInt16(((short) parms[4]))) == 0 )
+						if ( (short) parms[4] == 0 )
 						{
 							sIdx = (short)(sIdx+1);
 							stmt.SetParameter(sIdx, (DateTime)parms[10]);
 						}
-						if ( (short)(Convert.ToInt16(((short) parms[5]))) == 0 )
+						if ( (short) parms[5] == 0 )
 						{
 							sIdx = (short)(sIdx+1);
 							stmt.SetParameter(sIdx, (DateTime)parms[11]);
